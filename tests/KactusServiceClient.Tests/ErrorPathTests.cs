@@ -66,6 +66,14 @@ namespace KactusServiceClient.Tests
             Assert.Equal("a\nb", GetRecords("Reconnect", "", ref parameters));
         }
 
+        /// <summary>Replaces the dead channel, logs in, then drops that session too.</summary>
+        void DropNewSession()
+        {
+            Bridge.Set_Appserver("localhost", Port.ToString());
+            Login();
+            RestartServer();
+        }
+
         [Fact]
         public void OtherCallsReportADroppedLink()
         {
@@ -74,17 +82,11 @@ namespace KactusServiceClient.Tests
             Login();
             RestartServer();
             Assert.EndsWith(Inactivity, Assert.Throws<COMException>(() => Bridge.Generic(new object[] { "x" }, out dataOut)).Message);
-            Bridge.Set_Appserver("localhost", Port.ToString());
-            Login();
-            RestartServer();
+            DropNewSession();
             Assert.EndsWith(Inactivity, Assert.Throws<COMException>(() => Bridge.AS_DataRequest("Any", new object[] { "x" })).Message);
-            Bridge.Set_Appserver("localhost", Port.ToString());
-            Login();
-            RestartServer();
+            DropNewSession();
             Assert.Equal(typeof(TimeoutException).FullName + "  " + Inactivity, Assert.Throws<COMException>(() => Bridge.BuscarFechaServidor()).Message);
-            Bridge.Set_Appserver("localhost", Port.ToString());
-            Login();
-            RestartServer();
+            DropNewSession();
             Assert.Equal(0, Login("ana", "secret", out dataOut, out error));
             Assert.Equal(0, dataOut);
             Assert.NotEmpty(error);
