@@ -277,8 +277,12 @@ namespace KactusServiceClient
 		{
 			g_valueA = valueA;
 			g_valueB = valueB;
-			// A new channel replaces the previous one without closing it.
+			// A new channel replaces the previous one, which is aborted: after a link error it
+			// cannot be closed.
+			IKactusServiceContract previous = com;
 			com = new KactusDiscovery.ServiceWrapper<IKactusServiceContract>(valueA, valueB).Channel;
+			if (previous != null)
+				((System.ServiceModel.IClientChannel)previous).Abort();
 		}
 
 		/// <summary>
