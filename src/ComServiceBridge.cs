@@ -17,7 +17,7 @@ namespace KactusServiceClient
 		string               g_Txterror;
 		string               g_valueA;
 		string               g_valueB;
-		string               Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
+		string               InactivityMessage = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
 
 		/// <summary>
 		/// Forwards one update batch. After a dropped link or a timeout it reconnects, logs in
@@ -147,7 +147,7 @@ namespace KactusServiceClient
 			}
 			catch (TimeoutException te)
 			{
-				throw new System.Runtime.InteropServices.COMException(te.GetType().FullName + Message);
+				throw new System.Runtime.InteropServices.COMException(te.GetType().FullName + InactivityMessage);
 			}
 			catch (Exception oException)
 			{
@@ -172,7 +172,7 @@ namespace KactusServiceClient
 			}
 			catch (TimeoutException te)
 			{
-				throw new System.Runtime.InteropServices.COMException(te.GetType().FullName + Message);
+				throw new System.Runtime.InteropServices.COMException(te.GetType().FullName + InactivityMessage);
 			}
 			catch (Exception oException)
 			{
@@ -197,7 +197,7 @@ namespace KactusServiceClient
 			}
 			catch (TimeoutException te)
 			{
-				throw new System.Runtime.InteropServices.COMException(te.GetType().FullName + Message);
+				throw new System.Runtime.InteropServices.COMException(te.GetType().FullName + InactivityMessage);
 			}
 			catch (Exception oException)
 			{
@@ -222,7 +222,7 @@ namespace KactusServiceClient
 			}
 			catch (TimeoutException te)
 			{
-				throw new System.Runtime.InteropServices.COMException(te.GetType().FullName + Message);
+				throw new System.Runtime.InteropServices.COMException(te.GetType().FullName + InactivityMessage);
 			}
 			catch (Exception oException)
 			{
@@ -249,7 +249,7 @@ namespace KactusServiceClient
 			}
 			catch (TimeoutException te)
 			{
-				throw new System.Runtime.InteropServices.COMException(te.GetType().FullName + Message);
+				throw new System.Runtime.InteropServices.COMException(te.GetType().FullName + InactivityMessage);
 			}
 			catch (Exception oException)
 			{
@@ -353,11 +353,11 @@ namespace KactusServiceClient
 			}
 			catch (CommunicationException ce)
 			{
-				throw new System.Runtime.InteropServices.COMException(ce.GetType().FullName + Message);
+				throw new System.Runtime.InteropServices.COMException(ce.GetType().FullName + InactivityMessage);
 			}
 			catch (TimeoutException te)
 			{
-				throw new System.Runtime.InteropServices.COMException(te.GetType().FullName + Message);
+				throw new System.Runtime.InteropServices.COMException(te.GetType().FullName + InactivityMessage);
 			}
 			catch (Exception oException)
 			{
@@ -379,11 +379,11 @@ namespace KactusServiceClient
 			{
 				// Here the type name and the message are separated by two spaces, unlike the
 				// data-provider methods above.
-				throw new System.Runtime.InteropServices.COMException(ce.GetType().FullName + "  " + Message);
+				throw new System.Runtime.InteropServices.COMException(ce.GetType().FullName + "  " + InactivityMessage);
 			}
 			catch (TimeoutException te)
 			{
-				throw new System.Runtime.InteropServices.COMException(te.GetType().FullName + "  " + Message);
+				throw new System.Runtime.InteropServices.COMException(te.GetType().FullName + "  " + InactivityMessage);
 			}
 			catch (Exception oException)
 			{
@@ -403,11 +403,11 @@ namespace KactusServiceClient
 			}
 			catch (CommunicationException ce)
 			{
-				throw new System.Runtime.InteropServices.COMException(ce.GetType().FullName + "  " + Message);
+				throw new System.Runtime.InteropServices.COMException(ce.GetType().FullName + "  " + InactivityMessage);
 			}
 			catch (TimeoutException te)
 			{
-				throw new System.Runtime.InteropServices.COMException(te.GetType().FullName + "  " + Message);
+				throw new System.Runtime.InteropServices.COMException(te.GetType().FullName + "  " + InactivityMessage);
 			}
 			catch (Exception oException)
 			{
@@ -434,11 +434,11 @@ namespace KactusServiceClient
 			}
 			catch (CommunicationException ce)
 			{
-				throw new System.Runtime.InteropServices.COMException(ce.GetType().FullName + "  " + Message);
+				throw new System.Runtime.InteropServices.COMException(ce.GetType().FullName + "  " + InactivityMessage);
 			}
 			catch (TimeoutException te)
 			{
-				throw new System.Runtime.InteropServices.COMException(te.GetType().FullName + "  " + Message);
+				throw new System.Runtime.InteropServices.COMException(te.GetType().FullName + "  " + InactivityMessage);
 			}
 			catch (Exception oException)
 			{
@@ -460,11 +460,11 @@ namespace KactusServiceClient
 			}
 			catch (CommunicationException ce)
 			{
-				throw new System.Runtime.InteropServices.COMException(ce.GetType().FullName + "  " + Message);
+				throw new System.Runtime.InteropServices.COMException(ce.GetType().FullName + "  " + InactivityMessage);
 			}
 			catch (TimeoutException te)
 			{
-				throw new System.Runtime.InteropServices.COMException(te.GetType().FullName + "  " + Message);
+				throw new System.Runtime.InteropServices.COMException(te.GetType().FullName + "  " + InactivityMessage);
 			}
 			catch (Exception oException)
 			{
@@ -485,11 +485,11 @@ namespace KactusServiceClient
 			}
 			catch (CommunicationException ce)
 			{
-				throw new System.Runtime.InteropServices.COMException(ce.GetType().FullName + "  " + Message);
+				throw new System.Runtime.InteropServices.COMException(ce.GetType().FullName + "  " + InactivityMessage);
 			}
 			catch (TimeoutException te)
 			{
-				throw new System.Runtime.InteropServices.COMException(te.GetType().FullName + "  " + Message);
+				throw new System.Runtime.InteropServices.COMException(te.GetType().FullName + "  " + InactivityMessage);
 			}
 			catch (Exception oException)
 			{
@@ -561,11 +561,11 @@ namespace KactusServiceClient
 			}
 			catch (CommunicationException ce)
 			{
-				throw new System.Runtime.InteropServices.COMException(ce.GetType().FullName + "  " + Message);
+				throw new System.Runtime.InteropServices.COMException(ce.GetType().FullName + "  " + InactivityMessage);
 			}
 			catch (TimeoutException te)
 			{
-				throw new System.Runtime.InteropServices.COMException(te.GetType().FullName + "  " + Message);
+				throw new System.Runtime.InteropServices.COMException(te.GetType().FullName + "  " + InactivityMessage);
 			}
 			catch (Exception oException)
 			{
