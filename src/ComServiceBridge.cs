@@ -26,14 +26,11 @@ namespace KactusServiceClient
 		/// </summary>
 		public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
         {
-			object Result;
-
 			try
 			{
-				Result = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
 				// A null result becomes DBNull, so the COM client receives a null variant rather
 				// than an empty one.
-				return Result ?? DBNull.Value;
+				return com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData) ?? DBNull.Value;
 			}
 			catch (FaultException fe)
 			{
@@ -44,14 +41,12 @@ namespace KactusServiceClient
 				// Replaces the channel and logs in again before the retry. This is needed because
 				// the old channel is unusable once it has faulted.
 				InicializaServer();
-				Result = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-				return Result ?? DBNull.Value;
+				return com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData) ?? DBNull.Value;
 			}
 			catch (TimeoutException)
 			{
 				InicializaServer();
-				Result = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-				return Result ?? DBNull.Value;
+				return com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData) ?? DBNull.Value;
 			}
 			catch (Exception oException)
 			{
@@ -451,8 +446,7 @@ namespace KactusServiceClient
 			try
 			{
 				object[] pDataINt = (object[])pDataIN;
-				int ret = com.GenerarRMT(pDataINt);
-				return ret;
+				return com.GenerarRMT(pDataINt);
 			}
 			catch (FaultException fe)
 			{
@@ -506,12 +500,6 @@ namespace KactusServiceClient
 			object[] pDataINt;
 			object[] pDataOUTt;
 			int ret;
-			object[] pDataINt2;
-			object[] pDataOUTt2;
-			int ret2;
-			object[] pDataINt3;
-			object[] pDataOUTt3;
-			int ret3;
 			try
 			{
 				pDataINt = (object[])pDataIN;
@@ -526,18 +514,18 @@ namespace KactusServiceClient
 			catch (CommunicationException)
 			{
 				InicializaServer();
-				pDataINt2 = (object[])pDataIN;
-				ret2 = com.EjecutarSQL(pDataINt2, out pDataOUTt2, out pStError);
-				pDataOUT = pDataOUTt2;
-				return ret2;
+				pDataINt = (object[])pDataIN;
+				ret = com.EjecutarSQL(pDataINt, out pDataOUTt, out pStError);
+				pDataOUT = pDataOUTt;
+				return ret;
 			}
 			catch (TimeoutException)
 			{
 				InicializaServer();
-				pDataINt3 = (object[])pDataIN;
-				ret3 = com.EjecutarSQL(pDataINt3, out pDataOUTt3, out pStError);
-				pDataOUT = pDataOUTt3;
-				return ret3;
+				pDataINt = (object[])pDataIN;
+				ret = com.EjecutarSQL(pDataINt, out pDataOUTt, out pStError);
+				pDataOUT = pDataOUTt;
+				return ret;
 			}
 			catch (Exception oException)
 			{
