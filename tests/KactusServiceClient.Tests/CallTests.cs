@@ -4,8 +4,8 @@ namespace KactusServiceClient.Tests
     using System.Runtime.InteropServices;
     using Xunit;
 
-    /// <summary>One test a job of the bridge, through the stand-in server over net.tcp.</summary>
-    public class JobTests : ServerTest
+    /// <summary>One test for each call the bridge offers, through the stand-in server over net.tcp.</summary>
+    public class CallTests : ServerTest
     {
         [Fact]
         public void ProgramLoginAcceptsUserAndPasswordAndRefusesAnEmptyPassword()
